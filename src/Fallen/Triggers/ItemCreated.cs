@@ -1,0 +1,9 @@
+using UnityEngine.Events;
+
+namespace Fallen.Triggers
+{
+    /// <summary>
+    /// Raised when an item is created.
+    /// </summary>
+    public class ItemCreated : UnityEvent<Item> { }
+}
