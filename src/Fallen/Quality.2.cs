@@ -5,7 +5,7 @@ namespace Fallen
     /// <summary>
     /// Asset used as a tag that entities can have and kill goals can test for.
     /// </summary>
-    public class Quality : ScriptableObject
+    public partial class Quality : ScriptableObject
     {
     }
 }

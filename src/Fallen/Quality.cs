@@ -6,7 +6,7 @@ namespace Fallen
 	/// Empty marker type; entities and items compare qualities by reference or asset name.
 	/// </summary>
 	[CreateAssetMenu(fileName = "Quality", menuName = "Fallen/Quality", order = 0)]
-	public class Quality : ScriptableObject
+	public partial class Quality : ScriptableObject
 	{
 		
 	}

@@ -48,6 +48,7 @@ namespace Fallen.UI
             this.Group.alpha = 0.0f;
             // Not removed on disable or destroy.
             CoreGame.Game.Triggers.PotentialAchieved.AddListener(this.OnPotentialAchieved);
+            CoreGame.Game.Triggers.PlayerDeath.AddListener(this.OnPlayerDeath);
         }
         #endregion
 

@@ -28,6 +28,17 @@ namespace Framework.Extensions {
     }
 
     /// <summary>
+    /// The first T on the object or up its parents; null where there is none.
+    /// </summary>
+    public static T GetComponentInAncestor< T >( this GameObject gameObject ) where T : Component {
+      for ( Transform t = gameObject.transform; t != null; t = t.parent ) {
+        T found = t.GetComponent< T >();
+        if ( found != null ) return found;
+      }
+      return null;
+    }
+
+    /// <summary>
     /// The handle is passed by ref so the caller's field is cleared. Calling again on a cleared
     /// handle does nothing.
     /// </summary>

@@ -22,10 +22,4 @@ namespace Framework.Sound
         Mult,
         Div
     }
-    /// <summary>
-    /// Returns the input with a modification applied.
-    /// </summary>
-    internal interface IVariableModifier<T> {
-        T Apply(T input);
-    }
 }
