@@ -199,13 +199,16 @@ namespace UnityEngine
                 return null;
             }
             var coroutine = new Coroutine { owner = owner, routine = routine };
-            coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;
         }
 
+        /// <summary>
+        /// Waiting coroutines resume in the order they yielded.
+        /// </summary>
         private static void Step(Coroutine c)
         {
+            coroutines.Remove(c);
             try
             {
                 if (!c.routine.MoveNext())
@@ -222,6 +225,7 @@ namespace UnityEngine
             }
             c.current = c.routine.Current;
             c.frame = frameCount;
+            if (!c.done) coroutines.Add(c);
             if (c.current is WaitForSeconds wait) c.resumeAt = Time.time + wait.seconds;
         }
 

@@ -23,6 +23,7 @@ namespace Fallen.Tests
         protected EngineTest()
         {
             EngineLoop.Reset();
+            Marker.Woken = 0;
             Console.SetOut(_log);
         }
 
@@ -85,5 +86,17 @@ namespace Fallen.Tests
         }
 
         protected static Entity Player(PlayScene scene) => scene.Input.Player;
+
+        protected static Entity Enemy(PlayScene scene) => scene.Enemy.GetComponent<Entity>();
+    }
+
+    /// <summary>
+    /// Counts the copies that wake.
+    /// </summary>
+    public class Marker : MonoBehaviour
+    {
+        public static int Woken;
+
+        private void Awake() => Woken++;
     }
 }

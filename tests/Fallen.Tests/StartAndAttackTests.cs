@@ -95,7 +95,7 @@ namespace Fallen.Tests
             var enemy = scene.Enemy.GetComponent<Entity>();
             var defeated = 0;
             Game.Triggers.EntityDefeated.AddListener((e, c) => defeated++);
-            var lethal = new AbilityContext { Source = Player(scene), DeltaHealth = -5 };
+            var lethal = new AbilityContext { DeltaHealth = -5 };
 
             enemy.ApplyAbilityContext(lethal);
             enemy.Health = 1;
