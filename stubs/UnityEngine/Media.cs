@@ -65,8 +65,8 @@ namespace UnityEngine
     /// </summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-        public float aspect = 16f / 9f;
+        internal float orthographicSize = 5f;
+        internal float aspect = 16f / 9f;
 
         /// <summary>
         /// The enabled camera tagged MainCamera.

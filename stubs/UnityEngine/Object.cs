@@ -42,11 +42,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         private static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.destroyed;
@@ -87,10 +82,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components)
         {
@@ -221,11 +212,6 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return _gameObject.GetComponentInChildren<T>(includeInactive);
@@ -253,7 +239,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
+        internal bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -303,13 +289,6 @@ namespace UnityEngine
         {
             get { return _parent ? _parent.rotation * m_LocalRotation : m_LocalRotation; }
             set { m_LocalRotation = _parent ? Quaternion.Inverse(_parent.rotation) * value : value; }
-        }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         internal Vector3 TransformPoint(Vector3 point)
