@@ -39,10 +39,7 @@ namespace UnityEngine
             {
                 if (mb.started && mb.signaled) Send(mb, "Update");
             }
-            foreach (var c in live.ToArray())
-            {
-                if (c is AudioSource source) source.Advance(deltaTime);
-            }
+            foreach (var source in Live<AudioSource>()) source.Advance(deltaTime);
             ResumeCoroutines();
             CarryOutDestroys();
         }
@@ -166,9 +163,17 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Deactivation and destroy end the behaviour's coroutines; a plain disable does not.
+        /// </summary>
         private static void Disable(MonoBehaviour mb)
         {
             coroutines.ForEach(c => c.done |= c.owner == mb);
+            SendOnDisable(mb);
+        }
+
+        private static void SendOnDisable(MonoBehaviour mb)
+        {
             if (mb.signaled)
             {
                 mb.signaled = false;
@@ -179,16 +184,8 @@ namespace UnityEngine
         internal static void EnabledChanged(MonoBehaviour mb)
         {
             if (!mb.awoken || !mb.gameObject.activeInHierarchy) return;
-            if (mb.enabled && !mb.signaled)
-            {
-                mb.signaled = true;
-                Send(mb, "OnEnable");
-            }
-            else if (!mb.enabled && mb.signaled)
-            {
-                mb.signaled = false;
-                Send(mb, "OnDisable");
-            }
+            if (mb.enabled) Wake(mb);
+            else SendOnDisable(mb);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
