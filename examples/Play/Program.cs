@@ -34,7 +34,8 @@ namespace Play
             switch (words[0])
             {
                 case "start" when words.Length == 1:
-                    scene.Hud.StartPress();
+                    if (scene.Hud.StartButtonObject.activeInHierarchy) scene.Hud.StartPress();
+                    else Console.WriteLine("The start button is not shown.");
                     return true;
                 case "axis" when words.Length == 3 && Number(words[1], out a) && Number(words[2], out b) && Math.Abs(a) <= 1f && Math.Abs(b) <= 1f:
                     UnityEngine.Input.SetAxis("Horizontal", a);

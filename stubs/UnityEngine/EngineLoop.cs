@@ -19,10 +19,13 @@ namespace UnityEngine
         private static int frameCount;
 
         /// <summary>
-        /// One frame: time, Start, trigger messages, Update, audio, coroutines, then destroys.
+        /// One frame: destroys asked for between frames, time, Start, trigger messages, Update,
+        /// audio, coroutines, then destroys.
         /// </summary>
-        public static void Frame(float deltaTime = 1f / 60f)
+        public static void Frame()
         {
+            const float deltaTime = 1f / 60f;
+            CarryOutDestroys();
             frameCount++;
             Time.Advance(deltaTime);
             Input.NextFrame();

@@ -190,7 +190,7 @@ namespace UnityEngine
         private bool _playing;
         private float _delay;
 
-        public AudioClip clip;
+        [SerializeField] private AudioClip _clip;
         public bool loop;
         public int priority = 128;
         public float volume = 1f;
@@ -203,6 +203,19 @@ namespace UnityEngine
         public float maxDistance = 500f;
 
         public float time { get; set; }
+
+        /// <summary>
+        /// Another clip stops the source.
+        /// </summary>
+        public AudioClip clip
+        {
+            get { return _clip; }
+            set
+            {
+                if (value != _clip) Stop();
+                _clip = value;
+            }
+        }
 
         public bool isPlaying { get { return _playing; } }
 
@@ -274,7 +287,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     /// <summary>
@@ -308,13 +320,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> l in Listeners) l(arg0, arg1); }
-    }
-
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> l in Listeners) l(arg0, arg1, arg2); }
     }
 
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
@@ -362,7 +367,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }

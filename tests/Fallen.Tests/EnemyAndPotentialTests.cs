@@ -85,9 +85,12 @@ namespace Fallen.Tests
             Assert.Equal(0f, scene.Potentials.Group.alpha);
             Assert.Equal("Ruin", scene.Buttons.AltAttackText.text);
 
+            item.PotentialTiers[0].AddPotentialsToItem(item);
+            item.FinalizeRefresh();
             item.AdvancePotentialTier();
             EngineLoop.Frame();
             Assert.Equal("III", scene.Potentials.Tier.text);
+            Assert.Empty(item.Potentials);
             new PotentialTier { PossiblePotentials = new[] { achieved }, PossibleAbilityAdders = new AbilityAdder[0] }.AddPotentialsToItem(item);
             Assert.Empty(item.GetComponentsInChildren<Potential>(true));
         }

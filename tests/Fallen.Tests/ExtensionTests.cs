@@ -70,8 +70,8 @@ namespace Fallen.Tests
         [Fact]
         public void F1_StringHelpers()
         {
-            Assert.True("HeLLo".Contains("ell", StringComparison.OrdinalIgnoreCase));
-            Assert.False("HeLLo".Contains("ell", StringComparison.Ordinal));
+            Assert.True(StringExtensions.Contains("HeLLo", "ell", StringComparison.OrdinalIgnoreCase));
+            Assert.False(StringExtensions.Contains("HeLLo", "ell", StringComparison.Ordinal));
             Assert.Equal("a/b", "a/b/c".TrimAfterLast('/'));
             Assert.Equal("c", "a/b/c".TrimBeforeLast('/'));
             Assert.Equal("abc", "abc".TrimBeforeLast('/'));

@@ -122,6 +122,7 @@ namespace Fallen.Tests
             Assert.Equal((hit, true, 0.5f), (source.clip, source.isPlaying, source.volume));
             Assert.Throws<Exception>(() => listener.PlaySoundAdvanced(new AnimationEvent { objectReferenceParameter = hit, intParameter = 1 }));
 
+            EngineLoop.Run(0.25f);
             listener.PlaySoundLoop(loop);
             EngineLoop.Run(0.5f);
             listener.PlaySoundLoopAdvanced(new AnimationEvent { objectReferenceParameter = loop, floatParameter = 0.3f });
