@@ -330,11 +330,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Over a copy, so children can be unparented inside the loop.
+        /// Over the live list by index, as the engine walks it: a child unparented inside the loop
+        /// moves the next one into its place, which is then skipped.
         /// </summary>
         public IEnumerator GetEnumerator()
         {
-            return children.ToArray().GetEnumerator();
+            for (var i = 0; i < children.Count; i++) yield return children[i];
         }
     }
 

@@ -25,6 +25,8 @@ namespace Fallen.Tests
             var stages = "";
             Game.Triggers.PlayerDeathPreDrop.AddListener((p, c) => stages += "drop ");
             Game.Triggers.PlayerDeathFadeOut.AddListener((p, c) => stages += "fade ");
+            var loot = new[] { new GameObject("Ring").transform, new GameObject("Coin").transform };
+            foreach (var item in loot) item.SetParent(first.LootAttachPoint);
             Walk(1f, 0f, 1f);
 
             for (var i = 0; i < 3; i++)
@@ -45,6 +47,7 @@ namespace Fallen.Tests
 
             var second = Player(scene);
             Assert.False(first);
+            Assert.All(loot, item => Assert.True(item));
             Assert.Same(weapon, second.EquippedItems.Single());
             Assert.Equal(scene.Generator.PlayerColors[1], second.SpriteColorSync.ColorHolder.HeldColor);
             Assert.Equal(2, Marker.Woken);

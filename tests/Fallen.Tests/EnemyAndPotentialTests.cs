@@ -68,6 +68,8 @@ namespace Fallen.Tests
             Game.Triggers.PotentialAchieved.AddListener((p, i) => achieved = p);
             Assert.Equal("I", scene.Potentials.Tier.text);
             Assert.Equal("Defeat a foe without taking damage", scene.Potentials.SubBars[0].Description.text);
+            scene.Potentials.OnItemChanged(null);
+            Assert.Equal(0f, scene.Potentials.Group.alpha);
 
             Walk(1f, 0f, 1f);
             for (var i = 0; i < 3; i++)
@@ -192,6 +194,10 @@ namespace Fallen.Tests
             enemy.MaxHealth = 4;
             enemy.Health = 2;
             Assert.True(weak.CountThisHit(player, hit));
+            weak.Target = 9;
+            weak.OnEntityHealthChanged(player, hit, 1f, 3f);
+            weak.OnEntityHealthChanged(player, hit, -1f, 2f);
+            Assert.Equal(1, weak.Achieved);
             enemy.Health = 3;
             Assert.False(weak.CountThisHit(player, hit));
         }

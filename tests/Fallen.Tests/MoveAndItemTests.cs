@@ -143,12 +143,15 @@ namespace Fallen.Tests
             Assert.False(scene.Nature.gameObject.activeInHierarchy);
             Assert.False(scene.Nature.Equipped);
             Assert.Same(scene.Nature.Icon, bar.LootIndicator.overrideSprite);
+            var coin = new GameObject("Coin").transform;
+            coin.SetParent(enemy.LootAttachPoint);
 
             enemy.ApplyAbilityContext(new AbilityContext { DeltaHealth = -5 });
             EngineLoop.Run(1.1f);
             Assert.False(enemy);
             Assert.Null(scene.Nature.transform.parent);
             Assert.True(scene.Nature.gameObject.activeInHierarchy);
+            Assert.True(coin);
         }
     }
 }

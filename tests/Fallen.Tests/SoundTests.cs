@@ -135,6 +135,10 @@ namespace Fallen.Tests
             collection.ClipWrappers = new[] { new AudioClipWrapper { clip = loop } };
             listener.PlaySound(collection);
             Assert.Equal(loop, source.oneShots.Last().Item1);
+            source.volume = 0.3f;
+            source.Stop();
+            listener.PlaySoundLoop(collection);
+            Assert.Equal((loop, true, 1f), (source.clip, source.isPlaying, source.volume));
             new GameObject("Mute").AddComponent<SoundEventListener>().PlaySound(hit);
         }
 

@@ -305,7 +305,7 @@ namespace Fallen.Entities
 			yield return new WaitForSeconds(1);
 
 			// Loot is unparented so it survives Destroy and stays in the world.
-			foreach (Transform lootedItem in LootAttachPoint)
+			foreach (var lootedItem in LootAttachPoint.Cast<Transform>().ToArray())
 			{
 				lootedItem.SetParent(null, true);
 			}

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using Fallen.Abilities;
 using UnityEngine;
 
@@ -87,7 +88,7 @@ namespace Fallen.Entities
 			// entities.
 			CoreGame.Game.Triggers.EntityDefeated.Invoke(this, context);
 
-			foreach (Transform lootedItem in LootAttachPoint)
+			foreach (var lootedItem in LootAttachPoint.Cast<Transform>().ToArray())
 			{
 				lootedItem.SetParent(null, true);
 			}

@@ -19,9 +19,7 @@ namespace Fallen.Potentials
 		}
 		public void OnEntityHealthChanged(Entity target, AbilityContext context, float delta, float current)
 		{
-			// Delta is not checked, so any health change that CountThisHit accepts counts, heals
-			// included.
-			if (CountThisHit(target, context))
+			if (delta < 0f && CountThisHit(target, context))
 			{
 				Achieved++;
 				PotentialUpdate.Invoke();

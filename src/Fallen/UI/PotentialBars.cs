@@ -43,7 +43,7 @@ namespace Fallen.UI
             if(item && !item.Equipped)return;
 
             // CurrentPotentialTier counts from zero, so tier 0 is shown as I.
-            Tier.text = AbilityInfos.ToRoman(item.CurrentPotentialTier + 1);
+            if(item) Tier.text = AbilityInfos.ToRoman(item.CurrentPotentialTier + 1);
 
             var index = 0;
 

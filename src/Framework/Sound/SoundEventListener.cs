@@ -152,7 +152,7 @@ namespace Framework.Sound {
                 if(c == null) { // Check if SoundCollection
                     SoundCollection col = obj as SoundCollection;
                     if(col != null) {
-                        col.GetNextSoundAndSetting(out c, out s, null);
+                        col.GetNextSoundAndSetting(out c, out s, audioObject.CachedAudioSourceWrapper);
                     }
                 }
                 if(c != null) {
