@@ -6,7 +6,7 @@ namespace Framework.Extensions
     /// <summary>
     /// Extension methods on TrailRenderer, started as a coroutine on the given MonoBehaviour.
     /// </summary>
-    public static class TrainRendererExtensions
+    public static class TrailRendererExtensions
     {
         public static void Reset(this TrailRenderer trail, MonoBehaviour mb)
         {
