@@ -49,8 +49,8 @@ namespace Fallen
 			// InitialWeapon to the new player.
 			if (TimesSpawned == 0)
 			{
-				var weaponor = Instantiate(InitialWeaponPrefab);
-				InitialWeapon = weaponor.GetComponent<Item>();
+				var weapon = Instantiate(InitialWeaponPrefab);
+				InitialWeapon = weapon.GetComponent<Item>();
 			}
 			
 			var newPlayer = Instantiate(PlayerPrefab, InitialSpawnPoint.position, InitialSpawnPoint.rotation) as GameObject;

@@ -115,11 +115,11 @@ namespace Fallen
         /// <summary>
         /// Layers 1 to 4 hold one facing each; only the layer matching the facing gets full weight.
         /// </summary>
-        private void SetDirectionalLayerWeight(Animator mator, Facing facing)
+        private void SetDirectionalLayerWeight(Animator animator, Facing facing)
         {
             for (int d = 1; d <= 4; d++)
             {
-                mator.SetLayerWeight(d, d == (int)facing ? 1f : 0f);
+                animator.SetLayerWeight(d, d == (int)facing ? 1f : 0f);
             }
         }
 

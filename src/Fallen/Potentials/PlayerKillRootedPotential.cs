@@ -15,9 +15,9 @@ namespace Fallen.Potentials
             {
                 return false;
             }
-            RootDurationEffect rdur = target.GetComponentInChildren<RootDurationEffect>();
+            RootDurationEffect rootEffect = target.GetComponentInChildren<RootDurationEffect>();
             // Unity's implicit bool: true only when the effect component was found.
-            return rdur;
+            return rootEffect;
         }
     }
 }
