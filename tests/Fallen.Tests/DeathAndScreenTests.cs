@@ -12,7 +12,7 @@ namespace Fallen.Tests
     public class DeathAndScreenTests : EngineTest
     {
         [Fact]
-        public void G8_ThePlayerDiesThenRespawnsWithTheNextColourAndTheSameWeapon()
+        public void ThePlayerDiesThenRespawnsWithTheNextColourAndTheSameWeapon()
         {
             var scene = Started();
             var first = (PlayerEntity)Player(scene);
@@ -63,7 +63,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G8_DeathByMadnessTotalityEndsTheGame()
+        public void DeathByMadnessTotalityEndsTheGame()
         {
             var scene = Started();
             var madness = scene.Enemy.MoveSetContainer.GetComponent<ActiveAbility>();
@@ -85,7 +85,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G9_EnteringAnAreaShowsItsBannerOncePerEntry()
+        public void EnteringAnAreaShowsItsBannerOncePerEntry()
         {
             var scene = Started();
             var player = Player(scene);
@@ -114,7 +114,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G10_EachEnemyHasABarThatFollowsItUntilItFalls()
+        public void EachEnemyHasABarThatFollowsItUntilItFalls()
         {
             var scene = Started();
             var enemy = Enemy(scene);
@@ -133,7 +133,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G10_TheBarDictionarySurvivesTheSerialisationCallbacks()
+        public void TheBarDictionarySurvivesTheSerialisationCallbacks()
         {
             var scene = Load();
             var pair = scene.Bars.EntityToHealthBars.Single();
@@ -146,7 +146,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G11_NoticesShowOneAtATimePauseTheGameAndWaitBeforeDismissing()
+        public void NoticesShowOneAtATimePauseTheGameAndWaitBeforeDismissing()
         {
             var scene = Started();
             var potential = Player(scene).EquippedItems[0].Potentials[0];
@@ -172,7 +172,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G12_WhispersPlayInTurnOnceEach()
+        public void WhispersPlayInTurnOnceEach()
         {
             var scene = Started();
             var whispers = scene.Whispers;
@@ -190,7 +190,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G12_NatureCliffsPutsTheRegenBuffUnderTheNaturePlayer()
+        public void NatureCliffsPutsTheRegenBuffUnderTheNaturePlayer()
         {
             var scene = Started();
             var player = Player(scene);

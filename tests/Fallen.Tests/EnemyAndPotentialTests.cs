@@ -16,7 +16,7 @@ namespace Fallen.Tests
     public class EnemyAndPotentialTests : EngineTest
     {
         [Fact]
-        public void G6_EnemyDataSetsUpTheEnemyAndFeedsItsAi()
+        public void EnemyDataSetsUpTheEnemyAndFeedsItsAi()
         {
             var scene = Started();
             var enemy = Enemy(scene);
@@ -41,7 +41,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G14_AggroTrackerHoldsEachEnemyOnce()
+        public void AggroTrackerHoldsEachEnemyOnce()
         {
             var scene = Load();
             var tracker = scene.Root.GetComponentInChildren<PlayerAggroTracker>();
@@ -60,7 +60,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G7_AKillCompletesThePotentialAndAddsTheNextAbility()
+        public void AKillCompletesThePotentialAndAddsTheNextAbility()
         {
             var scene = Started();
             var item = Player(scene).EquippedItems[0];
@@ -98,7 +98,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G7_ARootedKillCountsAndTheRootWearsOff()
+        public void ARootedKillCountsAndTheRootWearsOff()
         {
             var scene = Started();
             var enemy = Enemy(scene);
@@ -125,7 +125,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G7_KillFiltersCountOnlyThePlayersQualifyingKills()
+        public void KillFiltersCountOnlyThePlayersQualifyingKills()
         {
             BareGame();
             var player = Asleep<PlayerEntity>();
@@ -169,7 +169,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G7_HitPotentialsCountHitsFromBehindOrByHealth()
+        public void HitPotentialsCountHitsFromBehindOrByHealth()
         {
             var player = Asleep<PlayerEntity>();
             var enemy = Asleep<Entity>();
@@ -203,7 +203,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G7_DeathAndCooldownPotentialsCountTheirEvents()
+        public void DeathAndCooldownPotentialsCountTheirEvents()
         {
             BareGame();
             var player = Asleep<PlayerEntity>();

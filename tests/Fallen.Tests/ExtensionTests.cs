@@ -28,7 +28,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_ArraysSliceAndGetSafely()
+        public void ArraysSliceAndGetSafely()
         {
             var numbers = new[] { 0, 1, 2, 3, 4 };
             Assert.Equal(new[] { 1, 2, 3 }, numbers.Slice(1, -1));
@@ -40,7 +40,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_FlagsAreTestedAddedAndRemoved()
+        public void FlagsAreTestedAddedAndRemoved()
         {
             var ab = Flag.A | Flag.B;
             Assert.True(ab.Has(Flag.B));
@@ -56,7 +56,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_FormatByNameFillsNamesAndKeepsEscapedBraces()
+        public void FormatByNameFillsNamesAndKeepsEscapedBraces()
         {
             Assert.Equal("bar and buzz, bar", "{foo} and {fizz}, {foo}".FormatByName(new { foo = "bar", fizz = "buzz" }));
             Assert.Equal("1 ", "{a} {b}".FormatByName(new Dictionary<string, object> { ["a"] = 1, ["b"] = null }));
@@ -68,7 +68,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_StringHelpers()
+        public void StringHelpers()
         {
             Assert.True(StringExtensions.Contains("HeLLo", "ell", StringComparison.OrdinalIgnoreCase));
             Assert.False(StringExtensions.Contains("HeLLo", "ell", StringComparison.Ordinal));
@@ -81,7 +81,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_DeepCloneCopiesSerializableGraphsOnly()
+        public void DeepCloneCopiesSerializableGraphsOnly()
         {
             var box = new Box();
             var copy = box.DeepClone();
@@ -91,7 +91,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_VectorsFormatWithTheGivenFormat()
+        public void VectorsFormatWithTheGivenFormat()
         {
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -102,7 +102,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_EngineObjectHelpers()
+        public void EngineObjectHelpers()
         {
             var texture = new Texture2D(2, 3);
             texture.Fill(0.5f, 0.25f, 0f, 1f);
@@ -157,7 +157,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F1_AudioSourcesTakeClipSettingsAndOneWrapper()
+        public void AudioSourcesTakeClipSettingsAndOneWrapper()
         {
             var source = new GameObject("Speaker").AddComponent<AudioSource>();
             var clip = AudioClip.Create("Hit", 100, 1, 100, false);

@@ -12,7 +12,7 @@ namespace Fallen.Tests
     public class MoveAndItemTests : EngineTest
     {
         [Fact]
-        public void G2_AxisInputMovesAndTurnsThePlayer()
+        public void AxisInputMovesAndTurnsThePlayer()
         {
             var scene = Started();
             scene.Root.GetComponentInChildren<PlayerStepTracker>().StepsPerThreshold = 2;
@@ -30,7 +30,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G2_NoMoveWhenRootedPopupUpOrGameDown()
+        public void NoMoveWhenRootedPopupUpOrGameDown()
         {
             var scene = Started();
             var player = Player(scene);
@@ -50,7 +50,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G2_FacingKeepsToYawBandsAndFlipsTheWeaponSortingByHand()
+        public void FacingKeepsToYawBandsAndFlipsTheWeaponSortingByHand()
         {
             var body = new GameObject("Body");
             var sprite = new GameObject("Sprite");
@@ -72,7 +72,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G4_Fire2BesideAWeaponSwapsItForTheOneInHand()
+        public void Fire2BesideAWeaponSwapsItForTheOneInHand()
         {
             var scene = Started();
             var spawner = new GameObject("Spawner").AddComponent<Spawner>();
@@ -104,7 +104,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G4_PickUpTakesAnUnequippedItemAndNeedsToAttack()
+        public void PickUpTakesAnUnequippedItemAndNeedsToAttack()
         {
             var scene = Started();
             var player = Player(scene);
@@ -128,7 +128,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G5_LootIsKeptUnderTheLootPointAndLeftInTheWorldOnDeath()
+        public void LootIsKeptUnderTheLootPointAndLeftInTheWorldOnDeath()
         {
             var scene = Started();
             var enemy = Enemy(scene);

@@ -19,7 +19,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F2_ModifiersChangeACopyOfTheSettings()
+        public void ModifiersChangeACopyOfTheSettings()
         {
             var modifier = Modifier();
             modifier.volume = new FloatVarModifier { applyModifier = true, value = 0.5f, modification = SetAddSubDivMultTypes.Mult };
@@ -44,7 +44,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F2_SettingsCopyFindAndSnapshot()
+        public void SettingsCopyFindAndSnapshot()
         {
             var settings = ScriptableObject.CreateInstance<AudioClipSettingsObject>();
             var first = new AudioClipSettings("Step", 0.5f) { follow = true, maxSimultaneous = 3 };
@@ -69,7 +69,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F2_SoundCollectionsGoInTurnAndShareTheirModifierCache()
+        public void SoundCollectionsGoInTurnAndShareTheirModifierCache()
         {
             var clips = new[] { Clip("a", 1f), Clip("b", 1f), Clip("c", 1f) };
             var collection = ScriptableObject.CreateInstance<SoundCollection>();
@@ -105,7 +105,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F3_SoundEventsPlayOnTheLocalSource()
+        public void SoundEventsPlayOnTheLocalSource()
         {
             var listener = new GameObject("Listener").AddComponent<SoundEventListener>();
             var speaker = new GameObject("Speaker");
@@ -152,7 +152,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F4_TheOpeningFadesInThenGivesWayToTheLoop()
+        public void TheOpeningFadesInThenGivesWayToTheLoop()
         {
             var state = new AudioState(new GameObject("Music").AddComponent<AudioSource>());
             var sequence = new MusicSequence(Clip("opening", 1f), Clip("loop", 2f));
@@ -176,7 +176,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F4_FadingOutStopsAndCallsBackOnce()
+        public void FadingOutStopsAndCallsBackOnce()
         {
             var state = new AudioState(new GameObject("Music").AddComponent<AudioSource>());
             var completed = 0;
@@ -194,7 +194,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void F4_AnOpeningWithoutLoopTriggersItsFadeOutOnceNearItsEnd()
+        public void AnOpeningWithoutLoopTriggersItsFadeOutOnceNearItsEnd()
         {
             var opening = Clip("opening", 2f);
             var triggered = new AudioState(new GameObject("A").AddComponent<AudioSource>());

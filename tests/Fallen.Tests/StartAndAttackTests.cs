@@ -11,7 +11,7 @@ namespace Fallen.Tests
     public class StartAndAttackTests : EngineTest
     {
         [Fact]
-        public void G1_StartPressSpawnsThePlayerAndHidesTheStartScreen()
+        public void StartPressSpawnsThePlayerAndHidesTheStartScreen()
         {
             var scene = Load();
             Assert.Same(scene.Hud.StartButtonObject, EventSystem.current.currentSelectedGameObject);
@@ -35,7 +35,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G3_Fire1HitsTheEnemyInReachThenCoolsDown()
+        public void Fire1HitsTheEnemyInReachThenCoolsDown()
         {
             var scene = Started();
             var enemy = scene.Enemy.GetComponent<Entity>();
@@ -62,7 +62,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G3_HealthIsClampedAndReportedAsTheRealChange()
+        public void HealthIsClampedAndReportedAsTheRealChange()
         {
             var scene = Started();
             var enemy = scene.Enemy.GetComponent<Entity>();
@@ -89,7 +89,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G3_DeathIsRaisedOnceAndTheObjectGoesASecondLater()
+        public void DeathIsRaisedOnceAndTheObjectGoesASecondLater()
         {
             var scene = Started();
             var enemy = scene.Enemy.GetComponent<Entity>();

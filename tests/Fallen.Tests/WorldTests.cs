@@ -9,7 +9,7 @@ namespace Fallen.Tests
     public class WorldTests : EngineTest
     {
         [Fact]
-        public void G13_AChestOpensOnceAndSpawnsItsItemAfterItsDelay()
+        public void AChestOpensOnceAndSpawnsItsItemAfterItsDelay()
         {
             var chest = new GameObject("Chest").AddComponent<Chest>();
             chest.gameObject.AddComponent<Collider>().isTrigger = true;
@@ -39,7 +39,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G13_ASpawnerFiresWhenAnEntityOfItsNameFalls()
+        public void ASpawnerFiresWhenAnEntityOfItsNameFalls()
         {
             var scene = Started();
             var spawner = new GameObject("Spawner").AddComponent<Spawner>();
@@ -60,7 +60,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G13_SplatterFadesInWhilePausedAndVisualLifetimeEndsIt()
+        public void SplatterFadesInWhilePausedAndVisualLifetimeEndsIt()
         {
             var splat = new GameObject("Splat").AddComponent<Splatter>();
             splat.gameObject.AddComponent<VisualLifetime>();
@@ -78,7 +78,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G13_SpriteColourTakesTheHeldColourOnlyOverAWhiteBase()
+        public void SpriteColourTakesTheHeldColourOnlyOverAWhiteBase()
         {
             var sync = Asleep<SpriteColorSync>();
             sync.TargetSpriteRenderer = sync.gameObject.AddComponent<SpriteRenderer>();
@@ -103,7 +103,7 @@ namespace Fallen.Tests
         }
 
         [Fact]
-        public void G13_AHitBoxTracksWhatOverlapsIt()
+        public void AHitBoxTracksWhatOverlapsIt()
         {
             var box = new GameObject("Box", typeof(Collider)).AddComponent<HitBox>();
             box.GetComponent<Collider>().isTrigger = true;
