@@ -53,7 +53,7 @@ namespace Fallen
 				InitialWeapon = weapon.GetComponent<Item>();
 			}
 			
-			var newPlayer = Instantiate(PlayerPrefab, InitialSpawnPoint.position, InitialSpawnPoint.rotation) as GameObject;
+			var newPlayer = Instantiate(PlayerPrefab, InitialSpawnPoint.position, InitialSpawnPoint.rotation);
 			var newPlayerEntity = newPlayer.GetComponent<PlayerEntity>();
 			newPlayerEntity.PickUpItem(InitialWeapon);
 			// Colors cycle by spawn count: with 3 colors, spawns 0,1,2,3 get colors 0,1,2,0. An
